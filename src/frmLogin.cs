@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using Daltedor.SecurityToken.Controls;
 using Daltedor.SecurityToken.Helpers;
 using Telerik.WinControls;
-using Telerik.WinControls.Data;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
 using DeviceId;

@@ -376,7 +376,10 @@ namespace Daltedor.SecurityToken.Helpers
             timer.Enabled = false;
             if (connection != null)
             {
+                // Closed would arm the reconnect timer again once the link is down.
+                connection.Closed -= Connection_Closed;
                 connection.Stop();
+                connected = false;
                 connection = null;
                 _hub = null;
                 EventLogHelper.WriteLog("Printer service stopped.");
