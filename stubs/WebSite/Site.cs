@@ -40,7 +40,7 @@ namespace WebSite
         /// <summary>
         /// How long a poll waits for a message before it answers empty.
         /// </summary>
-        public int PollMilliseconds = 20000;
+        private const int PollMilliseconds = 20000;
 
         public static void Main(string[] args)
         {
