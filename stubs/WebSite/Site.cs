@@ -121,8 +121,7 @@ namespace WebSite
                 }
                 else
                 {
-                    context.Response.StatusCode = 404;
-                    context.Response.Close();
+                    Status(context, 404);
                 }
             }
             catch (Exception ex)
@@ -130,13 +129,18 @@ namespace WebSite
                 Log.WriteLine("Error: " + ex.Message);
                 try
                 {
-                    context.Response.StatusCode = 500;
-                    context.Response.Close();
+                    Status(context, 500);
                 }
                 catch (Exception)
                 {
                 }
             }
+        }
+
+        private static void Status(HttpListenerContext context, int code)
+        {
+            context.Response.StatusCode = code;
+            context.Response.Close();
         }
 
         private static void Reply(HttpListenerContext context, string contentType, string text)
@@ -201,8 +205,7 @@ namespace WebSite
             }
             else if (query["transport"] != "longPolling")
             {
-                context.Response.StatusCode = 400;
-                context.Response.Close();
+                Status(context, 400);
             }
             else if (action == "connect")
             {
@@ -247,8 +250,7 @@ namespace WebSite
             }
             else
             {
-                context.Response.StatusCode = 404;
-                context.Response.Close();
+                Status(context, 404);
             }
         }
 
@@ -284,8 +286,7 @@ namespace WebSite
             }
             if (username == null)
             {
-                context.Response.StatusCode = 401;
-                context.Response.Close();
+                Status(context, 401);
                 return;
             }
             var response = new CrudAjaxResponse();
