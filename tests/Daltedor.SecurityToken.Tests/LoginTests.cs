@@ -55,7 +55,7 @@ namespace Daltedor.SecurityToken.Tests
             Assert.True(Ui.Pump(() => Status == Started, 20000), Status);
             Assert.True(Ui.Get<RadButton>(form, "cmdOtherMachine").Enabled);
             Assert.Matches("^" + Regex.Escape(site.Url) + "/login.aspx\\?_jsession=0&count=[0-9a-f-]{36}&session=[0-9a-f-]{36}$", File.ReadAllText(browser).Trim());
-            Assert.Matches("negotiate(.|\n)*/signalr/connect(.|\n)*/signalr/start", site.Log.ToString());
+            Assert.True(site.Logged("negotiate(.|\n)*/signalr/connect(.|\n)*/signalr/start"), site.Log);
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace Daltedor.SecurityToken.Tests
             using (var again = new SiteRun(site.Port))
             {
                 Assert.True(Ui.Pump(() => Status == "Printer service re-connected... Waiting for commands...", 25000), Status);
-                Assert.Contains("Service is reconnected and running", again.Log.ToString());
+                Assert.True(again.Logged("Service is reconnected and running"), again.Log);
             }
         }
 
@@ -128,9 +128,9 @@ namespace Daltedor.SecurityToken.Tests
 
             Assert.Contains("You have already assigned this process.", Ui.AnswerDialogs(other.PerformClick, Ui.Pick(Environment.MachineName), Ui.Ok)[1]);
             Assert.Single(Ui.AnswerDialogs(other.PerformClick, Ui.Cancel));
-            Assert.DoesNotContain("SetPrintProcess", site.Log.ToString());
+            Assert.DoesNotContain("SetPrintProcess", site.Log);
             Assert.Contains("New printing service assigned to you", Ui.AnswerDialogs(other.PerformClick, Ui.Pick("OTHER-PC"), Ui.Ok)[1]);
-            Assert.Contains("(OTHER-PC) assigned to admin", site.Log.ToString());
+            Assert.True(site.Logged("\\(OTHER-PC\\) assigned to admin"), site.Log);
         }
 
         [Fact]

@@ -4,18 +4,19 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using Daltedor.SecurityToken.Helpers;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Daltedor.SecurityToken.Tests
 {
     /// <summary>
-    /// The print service started against the site stand-in, as login starts it.
+    /// The print service started against the site stand-in, as login starts it: after the login
+    /// window is open, so that Windows Forms runs on the thread that pumps, as in the program.
     /// </summary>
     public sealed class StartedService : IDisposable
     {
         public readonly SiteRun Site = new SiteRun();
         public readonly string Key = SystemInfoHelper.GetProcesssorId();
+        readonly frmLogin form = Ui.OpenLoginWindow();
 
         public StartedService()
         {
@@ -28,6 +29,8 @@ namespace Daltedor.SecurityToken.Tests
         public void Dispose()
         {
             PrinterService.StopProcess();
+            Ui.Get<System.Timers.Timer>(form, "printerTimer").Dispose();
+            form.Dispose();
             Site.Dispose();
         }
     }
@@ -61,7 +64,7 @@ namespace Daltedor.SecurityToken.Tests
 
         void Order(string method, object order)
         {
-            service.Site.Site.SendToClients(method, JObject.FromObject(order));
+            service.Site.Order(method, order);
         }
 
         [Fact]
@@ -167,7 +170,7 @@ namespace Daltedor.SecurityToken.Tests
         {
             UsePrinterFor("General");
             const string other = "another-machine";
-            int logged = service.Site.Log.ToString().Length;
+            int logged = service.Site.Log.Length;
             string lastPrint = PrinterService.GetLastPrintMessage();
             Order("PrintSalesInvoice", new { BillId = 1, ProcessorKey = other, PrinterType = "General" });
             Order("PrintReceipt", new { ProcessorKey = other, PrinterType = "General", Width = 300, Height = 300, TotalPages = 1 });
@@ -178,7 +181,7 @@ namespace Daltedor.SecurityToken.Tests
             Order("PrintSaleReturnInvoice", new { Id = 1, ProcessorKey = other, PrinterType = "General" });
 
             Ui.Pump(() => false, 5000);
-            Assert.DoesNotContain("/api1/", service.Site.Log.ToString().Substring(logged));
+            Assert.DoesNotContain("/api1/", service.Site.Log.Substring(logged));
             Assert.Equal(lastPrint, PrinterService.GetLastPrintMessage());
         }
 

@@ -7,9 +7,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Daltedor.SecurityToken.Helpers;
+using Newtonsoft.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -186,13 +189,14 @@ namespace Daltedor.SecurityToken.Tests
     }
 
     /// <summary>
-    /// The site stand-in on a free loopback port, with the user admin:secret.
+    /// The site stand-in (WebSite.exe) run under mono as its own process, as users run it, on a free
+    /// loopback port, with the user admin:secret.
     /// </summary>
     public sealed class SiteRun : IDisposable
     {
-        public readonly WebSite.Site Site;
+        readonly Process site;
+        readonly StringBuilder output = new StringBuilder();
         public readonly int Port;
-        public readonly StringWriter Log = new StringWriter();
 
         public SiteRun(int port = 0)
         {
@@ -204,9 +208,18 @@ namespace Daltedor.SecurityToken.Tests
                 probe.Stop();
             }
             Port = port;
-            Site = new WebSite.Site(Url, new[] { "admin:secret" });
-            Site.Log = TextWriter.Synchronized(Log);
-            Site.Start();
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebSite.exe");
+            site = new Process { StartInfo = new ProcessStartInfo("mono", "\"" + exe + "\" " + Url + " admin:secret") { UseShellExecute = false, RedirectStandardOutput = true } };
+            site.OutputDataReceived += (s, e) =>
+            {
+                lock (output)
+                {
+                    output.AppendLine(e.Data);
+                }
+            };
+            site.Start();
+            site.BeginOutputReadLine();
+            Assert.True(Logged("Listening on"), Log);
         }
 
         public string Url
@@ -214,9 +227,43 @@ namespace Daltedor.SecurityToken.Tests
             get { return "http://localhost:" + Port + "/"; }
         }
 
+        /// <summary>
+        /// What the site has written to its output so far.
+        /// </summary>
+        public string Log
+        {
+            get
+            {
+                lock (output)
+                {
+                    return output.ToString();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Pumps until the site's output matches pattern, for up to 10 s.
+        /// </summary>
+        public bool Logged(string pattern)
+        {
+            return Ui.Pump(() => Regex.IsMatch(Log, pattern), 10000);
+        }
+
+        /// <summary>
+        /// Sends a hub order to every client connected to the site.
+        /// </summary>
+        public void Order(string method, object order)
+        {
+            new WebClient().UploadString(Url + "orders/" + method, JsonConvert.SerializeObject(order));
+        }
+
         public void Dispose()
         {
-            Site.Stop();
+            if (!site.HasExited)
+            {
+                site.Kill();
+            }
+            site.WaitForExit();
         }
     }
 }
