@@ -120,7 +120,7 @@ namespace Daltedor.SecurityToken
         {
             if (this.ddlSites != null)
             {
-                if (this.ddlSites.SelectedIndex > 0)
+                if (this.ddlSites.SelectedIndex >= 0)
                 {
                     if (string.IsNullOrEmpty(this.ddlSites.SelectedItem.ToString()))
                     {
@@ -187,11 +187,12 @@ namespace Daltedor.SecurityToken
                 };
                 // The site is saved as ServerUrl before the request, so it is remembered even when
                 // the login fails.
-                client.BaseAddress = new Uri(loginview.Site);
                 tokenSettings.ServerUrl = loginview.Site;
                 TokenSettings.SaveSettings(tokenSettings);
                 try
                 {
+                    // A malformed site fails here and is reported by the catch below.
+                    client.BaseAddress = new Uri(loginview.Site);
                     using (HttpResponseMessage response = await client.PostAsync("/api1/account/login", new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json")))
                     {
                         using (HttpContent content = response.Content)
@@ -234,6 +235,7 @@ namespace Daltedor.SecurityToken
                                 // is open.
                                 printerTimer.Interval = 10000;
                                 printerTimer.Enabled = true;
+                                printerTimer.Elapsed -= PrinterTimer_Elapsed;
                                 printerTimer.Elapsed += PrinterTimer_Elapsed;
                                 printerTimer.Start();
                                 ShowPrintStatusMessage(PrinterService.GetStatus());
@@ -390,19 +392,19 @@ namespace Daltedor.SecurityToken
         private void ddlInvoicePrinters_SelectedIndexChanged(object sender, Telerik.WinControls.UI.Data.PositionChangedEventArgs e)
         {
             tokenSettings = TokenSettings.GetSettings();
-            tokenSettings.InvoicePrinterKey = this.ddlInvoicePrinters.SelectedText;
+            tokenSettings.InvoicePrinterKey = this.ddlInvoicePrinters.Text;
             TokenSettings.SaveSettings(tokenSettings);
         }
         private void ddlReceiptPrinters_SelectedIndexChanged(object sender, Telerik.WinControls.UI.Data.PositionChangedEventArgs e)
         {
             tokenSettings = TokenSettings.GetSettings();
-            tokenSettings.ReceiptPrinterKey = this.ddlReceiptPrinters.SelectedText;
+            tokenSettings.ReceiptPrinterKey = this.ddlReceiptPrinters.Text;
             TokenSettings.SaveSettings(tokenSettings);
         }
         private void ddlGeneralPrinters_SelectedIndexChanged(object sender, Telerik.WinControls.UI.Data.PositionChangedEventArgs e)
         {
             tokenSettings = TokenSettings.GetSettings();
-            tokenSettings.GeneralPrinterKey = this.ddlGeneralPrinters.SelectedText;
+            tokenSettings.GeneralPrinterKey = this.ddlGeneralPrinters.Text;
             TokenSettings.SaveSettings(tokenSettings);
         }
         /// <summary>
@@ -423,7 +425,7 @@ namespace Daltedor.SecurityToken
         private async void cmdOtherMachine_Click(object sender, EventArgs e)
         {
             tokenSettings = TokenSettings.GetSettings();
-            string url = tokenSettings.ServerUrl + "api/PrinterServiceApi/GetPrintProcess";
+            string url = tokenSettings.ServerUrl.TrimEnd('/') + "/api/PrinterServiceApi/GetPrintProcess";
             HttpClient client = DaltedorHttpClient;
             try
             {
@@ -477,7 +479,7 @@ namespace Daltedor.SecurityToken
         private async Task<bool> SetNewPrintingProcess(long Id)
         {
             tokenSettings = TokenSettings.GetSettings();
-            string url = tokenSettings.ServerUrl + "api/PrinterServiceApi/SetPrintProcess";
+            string url = tokenSettings.ServerUrl.TrimEnd('/') + "/api/PrinterServiceApi/SetPrintProcess";
             HttpClient client = DaltedorHttpClient;
             try
             {

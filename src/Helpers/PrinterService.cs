@@ -45,8 +45,7 @@ namespace Daltedor.SecurityToken.Helpers
         private static string RunningInstance;
 
         /// <summary>
-        /// Hooks Timer_Elapsed once per call; calling this twice adds a second handler, so each
-        /// tick would then start the hub twice.
+        /// Hooks Timer_Elapsed once, however often it is called.
         /// </summary>
         public static void SetUrl(string siteurl)
         {
@@ -55,6 +54,7 @@ namespace Daltedor.SecurityToken.Helpers
             // New id on every SetUrl call, so each run of the program gets a distinct value.
             RunningInstance = Guid.NewGuid().ToString();
             url = siteurl;
+            timer.Elapsed -= Timer_Elapsed;
             timer.Elapsed += Timer_Elapsed;
         }
 
@@ -113,7 +113,8 @@ namespace Daltedor.SecurityToken.Helpers
         public static void StarProcess(string processkey, string siteurl, string username)
         {
             _username = username;
-            url = siteurl;
+            // The download paths are joined on, so the site always ends with one slash.
+            url = siteurl.TrimEnd('/') + "/";
             ProcessorKey = processkey;
 
             // With no key no order would ever match, so the hub is not started at all.
@@ -256,12 +257,13 @@ namespace Daltedor.SecurityToken.Helpers
                     {
                         EventLogHelper.WriteLog(string.Format("1) Printing Other file"));
                         // The download is awaited by spinning until the task completes, which
-                        // keeps the CPU busy; a failed download still counts as completed and
-                        // moves on to printing whatever file is on disk.
+                        // keeps the CPU busy; Wait then throws a failed download to the catch, so
+                        // whatever file is on disk is not printed.
                         var tsk = wc.DownloadFileTaskAsync(new Uri(url + "api1/Common/DownloadFile?filename=" + filename), filePath);
                         do
                         {
                         } while (!tsk.IsCompleted);
+                        tsk.Wait();
                         Console.WriteLine(string.Format("Printing now"));
                         // The printer name sent with the order is replaced by the locally
                         // configured printer for that type.
@@ -443,6 +445,8 @@ namespace Daltedor.SecurityToken.Helpers
                         do
                         {
                         } while (!tsk.IsCompleted);
+                        // A failed download throws here, so an earlier invoice is not printed.
+                        tsk.Wait();
                         Console.WriteLine(string.Format("Printing now"));
 
                         invoice.PrinterName = GetUserPrinterNameByPrinterType(invoice.PrinterType);
@@ -455,6 +459,7 @@ namespace Daltedor.SecurityToken.Helpers
             catch (Exception ex)
             {
                 while (ex.InnerException != null) ex = ex.InnerException;
+                lastprint = GetPrintMessage("Error: " + ex.Message);
                 EventLogHelper.WriteLog("Error : " + ex.Message);
             }
         }
@@ -636,11 +641,11 @@ namespace Daltedor.SecurityToken.Helpers
             {
                 double pow = Math.Pow(10, i);
 
-                if (n > pow)
+                if (n >= pow)
                 {
                     if (n % Math.Pow(10, i) > 0)
                         word += NumWords((decimal)Math.Floor(n / pow)) + " " + thou[(i / 3) - 1] + ", ";
-                    else if (n % pow > 0)
+                    else
                         word += NumWords((decimal)Math.Floor(n / pow)) + " " + thou[(i / 3) - 1];
                     n %= pow;
                 }
@@ -675,9 +680,8 @@ namespace Daltedor.SecurityToken.Helpers
                     tensReached = true;
                     n %= 10;
                 }
-                // With n at 0 after a multiple of ten or of a hundred, numbers[-1] is read and an
-                // IndexOutOfRangeException is thrown, so exact values such as 20 or 100 throw.
-                if (n < 20)
+                // Nothing is left to name after an exact multiple of ten or of a hundred.
+                if (n >= 1 && n < 20)
                 {
                     if (word != "" && !tensReached)
                         word += " ";
@@ -707,6 +711,8 @@ namespace Daltedor.SecurityToken.Helpers
                         do
                         {
                         } while (!tsk.IsCompleted);
+                        // A failed download throws here, so an earlier cheque is not printed.
+                        tsk.Wait();
                         Console.WriteLine(string.Format("Printing now"));
                         printername = GetUserPrinterNameByPrinterType(printertype);
 
@@ -716,6 +722,7 @@ namespace Daltedor.SecurityToken.Helpers
                 catch (Exception ex)
                 {
                     while (ex.InnerException != null) ex = ex.InnerException;
+                    lastprint = GetPrintMessage("Error: " + ex.Message);
                     EventLogHelper.WriteLog("Error : " + ex.Message);
                 }
                 Console.WriteLine("Ended on - {0}", DateTime.Now);

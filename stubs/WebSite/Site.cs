@@ -114,6 +114,13 @@ namespace WebSite
                 else if (path == "/api1/sales/GetInvoice" || path == "/api1/Common/DownloadFile"
                     || path == "/api1/salesreturn/GetSaleReturnFile" || path == "/api1/ledgers/GetGroupLedgers")
                 {
+                    // The first query value names the document; an empty name or id 0 names none.
+                    string name = request.QueryString[0];
+                    if (string.IsNullOrEmpty(name) || name == "0")
+                    {
+                        Status(context, 404);
+                        return;
+                    }
                     context.Response.ContentType = "application/pdf";
                     byte[] pdf = Document(path, request.QueryString);
                     context.Response.OutputStream.Write(pdf, 0, pdf.Length);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Daltedor.SecurityToken.Helpers;
 using Newtonsoft.Json.Linq;
@@ -57,6 +58,20 @@ namespace Daltedor.SecurityToken.Tests
             Assert.Equal("Processor Key is not configured... Please enter valid processor key.", PrinterService.GetStatus());
             Assert.False(PrinterService.IsRunning());
             Assert.Equal("http://localhost:1/", PrinterService.GetUrl());
+        }
+
+        [Fact]
+        public void NumWordsNamesExactTensHundredsThousandsAndMillions()
+        {
+            var numWords = typeof(PrinterService).GetMethod("NumWords", BindingFlags.NonPublic | BindingFlags.Static);
+            Func<decimal, string> words = n => (string)numWords.Invoke(null, new object[] { n });
+
+            Assert.Equal("twenty", words(20));
+            Assert.Equal("one hundred", words(100));
+            Assert.Equal("one thousand", words(1000));
+            Assert.Equal("one million", words(1000000));
+            Assert.Equal("two million, five hundred thousand", words(2500000));
+            Assert.Equal("two million", words(2000000));
         }
 
         [Fact]

@@ -20,7 +20,8 @@ namespace Daltedor.SecurityToken.Tests
         public LoginTests()
         {
             PrinterService.StopProcess();
-            TokenSettings.SaveSettings(new TokenSettings { Sites = site.Url });
+            // As "+" leaves a first site typed without its last slash: an empty entry, then the site.
+            TokenSettings.SaveSettings(new TokenSettings { Sites = ";" + site.Url.TrimEnd('/') });
             form = Ui.OpenLoginWindow();
         }
 
@@ -39,7 +40,7 @@ namespace Daltedor.SecurityToken.Tests
 
         void LogIn(string password)
         {
-            Ui.Get<RadDropDownList>(form, "ddlSites").SelectedIndex = 0;
+            Ui.Get<RadDropDownList>(form, "ddlSites").SelectedIndex = 1;
             Ui.Get<RadTextBox>(form, "txtUsername").Text = "admin";
             Ui.Get<RadTextBox>(form, "txtPassword").Text = password;
             Ui.Get<RadButton>(form, "btnLogin").PerformClick();
@@ -49,12 +50,15 @@ namespace Daltedor.SecurityToken.Tests
         public void LoginOpensTheBrowserAndStartsThePrintService()
         {
             string browser = Ui.FakeBrowser();
+            DateTime since = DateTime.Now;
 
             LogIn("secret");
 
             Assert.True(Ui.Pump(() => Status == Started, 20000), Status);
             Assert.True(Ui.Get<RadButton>(form, "cmdOtherMachine").Enabled);
-            Assert.Matches("^" + Regex.Escape(site.Url) + "/login.aspx\\?_jsession=0&count=[0-9a-f-]{36}&session=[0-9a-f-]{36}$", File.ReadAllText(browser).Trim());
+            site.Order("PrintSalesInvoice", new { BillId = 43, ProcessorKey = SystemInfoHelper.GetProcesssorId(), PrinterType = "Invoice" });
+            Assert.NotNull(Ui.WaitForPrintout(since, "Id = 43"));
+            Assert.Matches("^" + Regex.Escape(site.Url) + "login.aspx\\?_jsession=0&count=[0-9a-f-]{36}&session=[0-9a-f-]{36}$", File.ReadAllText(browser).Trim());
             Assert.True(site.Logged("negotiate(.|\n)*/signalr/connect(.|\n)*/signalr/start"), site.Log);
         }
 
@@ -63,9 +67,12 @@ namespace Daltedor.SecurityToken.Tests
         {
             Action login = Ui.Get<RadButton>(form, "btnLogin").PerformClick;
             var password = Ui.Get<RadTextBox>(form, "txtPassword");
+            var sites = Ui.Get<RadDropDownList>(form, "ddlSites");
 
             Assert.Contains("Please select valid site to login", Ui.AnswerDialogs(login, Ui.Ok)[0]);
-            Ui.Get<RadDropDownList>(form, "ddlSites").SelectedIndex = 0;
+            sites.SelectedIndex = 0;
+            Assert.Contains("Please select valid site to login", Ui.AnswerDialogs(login, Ui.Ok)[0]);
+            sites.SelectedIndex = 1;
             Assert.Contains("Please enter username", Ui.AnswerDialogs(login, Ui.Ok)[0]);
             Ui.Get<RadTextBox>(form, "txtUsername").Text = "admin";
             Assert.Contains("Please enter password", Ui.AnswerDialogs(login, Ui.Ok)[0]);
@@ -73,8 +80,14 @@ namespace Daltedor.SecurityToken.Tests
             password.Text = "wrong";
             Ui.Call(form, "radTextBox2_KeyDown", password, new KeyEventArgs(Keys.Return));
 
-            Assert.True(Ui.Pump(() => Ui.Get<RadLabel>(form, "lblMessage").Text == "Invalid username or password", 10000));
+            var message = Ui.Get<RadLabel>(form, "lblMessage");
+            Assert.True(Ui.Pump(() => message.Text == "Invalid username or password", 10000));
             Assert.False(Ui.Get<RadButton>(form, "cmdOtherMachine").Enabled);
+
+            Ui.AnswerDialogs(Ui.Get<RadButton>(form, "cmdAddNewSite").PerformClick, Ui.Type("http://bad site"), Ui.Ok);
+            sites.SelectedIndex = 2;
+            login();
+            Assert.True(Ui.Pump(() => message.Text.StartsWith("Unable to login. Please try again. Error - Invalid URI"), 10000), message.Text);
         }
 
         [Fact]

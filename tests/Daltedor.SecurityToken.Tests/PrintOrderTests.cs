@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Daltedor.SecurityToken.Helpers;
 using Xunit;
 
@@ -121,6 +122,31 @@ namespace Daltedor.SecurityToken.Tests
 
             Assert.NotNull(Ui.WaitForPrintout(since, "filename = cheque-9.pdf"));
             Assert.Contains("Cheque - ", PrinterService.GetLastPrintMessage());
+        }
+
+        [Fact]
+        public void AFailedDownloadIsLoggedAndNothingIsSentToThePrinter()
+        {
+            UsePrinterFor("General");
+            // The program's log, read while it may be writing to it.
+            Func<string> log = () =>
+            {
+                using (var reader = new StreamReader(new FileStream(ProgramDir + "Daltedor.SecurityToken.log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    return reader.ReadToEnd();
+                }
+            };
+            int start = log().Length;
+            Func<string> logged = () => log().Substring(start);
+            Order("PrintSalesInvoice", new { BillId = 0, ProcessorKey = service.Key, PrinterType = "General" });
+            Assert.True(Ui.Pump(() => logged().Contains("(404)"), 15000), logged());
+            Assert.Contains("Error: ", PrinterService.GetLastPrintMessage());
+            Order("PrintFile", new { FileName = "", PrinterProcess = service.Key, PrinterType = "General" });
+            Order("PrintCheque", new { FileName = "", PrinterProcess = service.Key, PrinterType = "General" });
+
+            Assert.True(Ui.Pump(() => Regex.Matches(logged(), "Error : .*\\(404\\)").Count == 3, 15000), logged());
+            Assert.Contains("Error: ", PrinterService.GetLastPrintMessage());
+            Assert.DoesNotContain("Sending", logged());
         }
 
         [Fact]
