@@ -51,7 +51,7 @@ namespace Daltedor.SecurityToken
         private void InitializeTokenValues()
         {
             var font = ThemeResolutionService.GetCustomFont("TelerikWebUI");
-            this.cmdRefresh.ButtonElement.CustomFont = font.Name; ;
+            this.cmdRefresh.ButtonElement.CustomFont = font.Name;
             this.cmdRefresh.Text = "\ue103";
             tokenSettings = TokenSettings.GetSettings();
             // The ID is built from the machine name alone with the plain-text encoder. The label
@@ -60,7 +60,7 @@ namespace Daltedor.SecurityToken
                 .AddMachineName()
                 .UseFormatter(
                 new StringDeviceIdFormatter(
-                    new PlainTextDeviceIdComponentEncoder())).ToString(); ;
+                    new PlainTextDeviceIdComponentEncoder())).ToString();
             lblSystemName.Text = deviceId;
             tokenSettings.SystemName = deviceId;
             tokenSettings.ProcessorKey = SystemInfoHelper.GetProcesssorId();
@@ -99,11 +99,9 @@ namespace Daltedor.SecurityToken
             // items. The order matches the saved string.
             string[] sites = tokenSettings.Sites.Split(';');
             ddlSites.Items.Clear();
-            int cnt = 1;
             foreach (string item in sites)
             {
                 ddlSites.Items.Add(item);
-                cnt++;
             }
             if (!string.IsNullOrEmpty(tokenSettings.ServerUrl))
             {
@@ -336,7 +334,7 @@ namespace Daltedor.SecurityToken
         /// <summary>
         /// Pressing Enter in the password box acts as a click on Login.
         /// </summary>
-        private void radTextBox2_KeyDown(object sender, KeyEventArgs e)
+        private void txtPassword_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
@@ -353,11 +351,9 @@ namespace Daltedor.SecurityToken
                 {
                     tokenSettings.Sites = tokenSettings.Sites + ";" + url;
                     ddlSites.Items.Clear();
-                    int cnt = 1;
                     foreach (string item in tokenSettings.Sites.Split(';'))
                     {
                         ddlSites.Items.Add(item);
-                        cnt++;
                     }
                     TokenSettings.SaveSettings(tokenSettings);
                     RadMessageBox.Show("New site added", "Added new site", MessageBoxButtons.OK);

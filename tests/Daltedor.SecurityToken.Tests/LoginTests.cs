@@ -78,7 +78,7 @@ namespace Daltedor.SecurityToken.Tests
             Assert.Contains("Please enter password", Ui.AnswerDialogs(login, Ui.Ok)[0]);
 
             password.Text = "wrong";
-            Ui.Call(form, "radTextBox2_KeyDown", password, new KeyEventArgs(Keys.Return));
+            Ui.Call(form, "txtPassword_KeyDown", password, new KeyEventArgs(Keys.Return));
 
             var message = Ui.Get<RadLabel>(form, "lblMessage");
             Assert.True(Ui.Pump(() => message.Text == "Invalid username or password", 10000));
