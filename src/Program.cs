@@ -26,7 +26,7 @@ namespace Daltedor.SecurityToken
             {
                 // In direct-print mode the first argument is handed to PrintMe as the file name to
                 // load.
-                var bill_id = args[1];
+                var fileName = args[1];
                 int i = 0;
                 string printerName = "";
 
@@ -44,7 +44,7 @@ namespace Daltedor.SecurityToken
                     }
 
 
-                PrinterService.PrintMe(bill_id, printerName, 1);
+                PrinterService.PrintMe(fileName, printerName, 1);
                     // Exits straight away after PrintMe returns, without starting a message loop.
                     Environment.Exit(0);
 

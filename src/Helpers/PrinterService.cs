@@ -216,7 +216,6 @@ namespace Daltedor.SecurityToken.Helpers
                     // AggregateException and lands in the retry branch.
                     connection.Start().Wait();
 
-                    var connectionId = connection.ConnectionId;
                     connected = true;
                     EventLogHelper.WriteLog("Printer service started... Waiting for commands...");
                     status = "Printer service started... Waiting for commands...";
@@ -270,11 +269,11 @@ namespace Daltedor.SecurityToken.Helpers
                         printername = GetUserPrinterNameByPrinterType(printertype);
 
                         RadPdfViewer rViewer = new RadPdfViewer();
-                        rViewer.DocumentLoaded += (sender, EventArgs) =>
+                        rViewer.DocumentLoaded += (sender, e) =>
                         {
                             // Printing happens in RViewer_DocumentLoaded once the viewer has
                             // loaded the document.
-                            RViewer_DocumentLoaded(sender, EventArgs, printername);
+                            RViewer_DocumentLoaded(sender, e, printername);
                         };
                         rViewer.LoadDocument(filePath);
                         rViewer.LoadElementTree();
@@ -533,7 +532,7 @@ namespace Daltedor.SecurityToken.Helpers
                 PrinterSettings PS = new PrinterSettings()
                 {
                     PrinterName = printername,
-                    Copies = (short)1
+                    Copies = 1
                 };
                 PageSettings pgs = new PageSettings(PS);
 
@@ -543,9 +542,9 @@ namespace Daltedor.SecurityToken.Helpers
 
                 RadPdfViewer rViewer = new RadPdfViewer();
                 rViewer.Text = printername;
-                rViewer.DocumentLoaded += (sender, EventArgs) =>
+                rViewer.DocumentLoaded += (sender, e) =>
                 {
-                    RViewer_DocumentLoaded(sender, EventArgs, printername);
+                    RViewer_DocumentLoaded(sender, e, printername);
                 };
                 rViewer.LoadDocument(FileName);
                 rViewer.LoadElementTree();
@@ -575,16 +574,16 @@ namespace Daltedor.SecurityToken.Helpers
                 PrinterSettings PS = new PrinterSettings()
                 {
                     PrinterName = printername,
-                    Copies = (short)1
+                    Copies = 1
                 };
                 PageSettings pgs = new PageSettings(PS);
 
                 pgs.Margins = new Margins(0, 0, 0, 0);
 
                 RadPdfViewer rViewer = new RadPdfViewer();
-                rViewer.DocumentLoaded += (sender, EventArgs) =>
+                rViewer.DocumentLoaded += (sender, e) =>
                 {
-                    RViewer_DocumentLoaded(sender, EventArgs, printername);
+                    RViewer_DocumentLoaded(sender, e, printername);
                 };
                 rViewer.LoadDocument(FileName);
                 rViewer.LoadElementTree();
